@@ -78,7 +78,7 @@ namespace ZalriRo
 
         public void setWindowColor(String code)
         {
-
+            this.BackColor = System.Drawing.ColorTranslator.FromHtml(code);
         }
 
         public void setWindowSize(int w, int h)
@@ -303,6 +303,7 @@ namespace ZalriRo
 
         private void myWeb_DocumentCompleted_1(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
+            this.myWeb.Document.Body.Drag += new HtmlElementEventHandler(this.Body_Drag);
         }
     }
 }
