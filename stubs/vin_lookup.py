@@ -19,7 +19,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlsplit
 
 LOOKUP_URL = "http://www.vin-lookup.example/ext/makerParser.php"
-# WMI (the VIN's first three characters) -> maker, and the header its page requires
+# WMI (the VIN's first three characters) -> maker; its page requires the headers X-Maker-Client and Referer
 MAKERS = {
     "KMH": ("hyundai", "Hyundai"),
     "KNA": ("kia", "Kia"),
@@ -80,12 +80,12 @@ class Handler(BaseHTTPRequestHandler):
         for key, name in MAKERS.values():
             if url.netloc == urlsplit(maker_url(key)).netloc:
                 vin = parse_qs(url.query).get("vin", [""])[0]
-                allowed = self.headers.get("X-Maker-Client") == key
+                allowed = self.headers.get("X-Maker-Client") == key and self.headers.get("Referer") == maker_url(key)
                 self.keep({"maker": key, "viNumber": vin, "status": 200 if allowed else 403})
                 if allowed:
                     self.answer(200, maker_page(vin, name), "text/html")
                 else:
-                    self.answer(403, "header X-Maker-Client required", "text/plain")
+                    self.answer(403, "headers X-Maker-Client and Referer required", "text/plain")
                 return
         self.answer(404, "not served by the stand-in", "text/plain")
 
@@ -97,7 +97,7 @@ class Handler(BaseHTTPRequestHandler):
             if maker:
                 answer["maker_header"] = {
                     "url": maker_url(maker[0]),
-                    "header": ["X-Maker-Client:" + maker[0], "Accept:text/html"],
+                    "header": ["X-Maker-Client: " + maker[0], "Referer: " + maker_url(maker[0]), "Accept: text/html"],
                     "data": "vin=",
                     "user_agent": "Mozilla/5.0",
                     "post": "vin=" + vin,

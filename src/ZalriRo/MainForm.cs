@@ -172,7 +172,7 @@ namespace ZalriRo
                 JObject maker_header = (JObject)resultJSON["maker_header"];
 
                 url = (String)maker_header["url"];
-                header = (JArray)maker_header["header"];
+                header = (JArray)maker_header["header"] ?? new JArray();
                 data = (String)maker_header["data"];
 
                 var userAgent = (String)maker_header["user_agent"];
@@ -191,10 +191,10 @@ namespace ZalriRo
             HttpClient http = new HttpClient();
             foreach ( string item in header)
             {
-                String[] split = item.Split(':');
+                String[] split = item.Split(new[] { ':' }, 2);
                 if (split.Length != 2)
                     continue;
-                http.DefaultRequestHeaders.TryAddWithoutValidation(split[0], split[1]);
+                http.DefaultRequestHeaders.TryAddWithoutValidation(split[0], split[1].Trim());
             }
 
             var params_data = data + viNumber;
@@ -254,6 +254,10 @@ namespace ZalriRo
                 if( result == "OK")
                 {
                     this.ReturnOKData(sdKey, viNumber);
+                }
+                else
+                {
+                    this.ReturnNoData(sdKey);
                 }
             }
             catch (Exception e)

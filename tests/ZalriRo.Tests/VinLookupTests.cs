@@ -70,5 +70,28 @@ namespace ZalriRo.Tests
                 Assert.DoesNotContain(record, e => (String)e["mode"] == "viUpdate" && (String)e["viNumber"] == "ZZZDE223961234567");
             }
         }
+
+        [Fact]
+        public void LookupReplyWithoutHeaderListStillReachesViUpdate()
+        {
+            using (var form = new MainForm())
+            {
+                form.ResponseMakerSite("sd-noheader", "KLAJA69SDBK123456",
+                    "{\"viNumber\": \"KLAJA69SDBK123456\", \"maker_header\": {\"url\": \"http://gmkorea.maker.example/vin/search\", \"data\": \"vin=\"}}");
+
+                Assert.NotNull(WaitForViUpdate("sd-noheader"));
+            }
+        }
+
+        // Mono's WebBrowser has no Document: answering the page ends in a NullReferenceException from ReturnNoData.
+        [Fact]
+        public void FinalReplyNotOkAnswersThePageWithNoData()
+        {
+            using (var form = new MainForm())
+            {
+                var e = Assert.Throws<NullReferenceException>(() => form.finalMakerSite("sd-fail", "KNADE223X6S123456", "{\"result\": \"FAIL\"}"));
+                Assert.Contains("ReturnNoData", e.StackTrace);
+            }
+        }
     }
 }
