@@ -89,22 +89,22 @@ namespace ZalriRo
             var workingSize = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size;
             screenHeight = workingSize.Height;
 
-            int deltaHeight = this.Width - ClientSize.Width;
-            int deltaWidth = this.Height - ClientSize.Height;
+            int deltaWidth = this.Width - ClientSize.Width;
+            int deltaHeight = this.Height - ClientSize.Height;
 
-            var changeWidth = w + deltaHeight;
-            var changeHeight = h + deltaWidth;
+            var changeWidth = w + deltaWidth;
+            var changeHeight = h + deltaHeight;
             var fullSize = false;
 
-            if (changeWidth > screenWidth - deltaHeight)
+            if (changeWidth > screenWidth - deltaWidth)
             {
-                changeWidth = screenWidth - deltaHeight;
+                changeWidth = screenWidth - deltaWidth;
                 fullSize = true;
             }
 
-            if (changeHeight > screenHeight - deltaWidth)
+            if (changeHeight > screenHeight - deltaHeight)
             {
-                changeHeight = screenHeight - deltaWidth;
+                changeHeight = screenHeight - deltaHeight;
                 fullSize = true;
             }
 
