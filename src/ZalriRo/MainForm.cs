@@ -24,7 +24,7 @@ namespace ZalriRo
         private static string loginUrl = "http://dealer.portal.example/member/login.html";
         private static string joinUrl = "http://dealer.portal.example/member/join1.html?gubun=1";
         private static string findPwUrl = "http://dealer.portal.example/member/find_id.html";
-        private static string defineUrl = "http://www.vin-lookup.example/ext/makerParser.php";
+        private static string makerParserUrl = "http://www.vin-lookup.example/ext/makerParser.php";
 
 
         public MainForm()
@@ -143,7 +143,7 @@ namespace ZalriRo
 
             try
             {
-                var response = await http.PostAsync(defineUrl, content);
+                var response = await http.PostAsync(makerParserUrl, content);
                 var inStream = response.Content;
                 using (StreamReader sr = new StreamReader(await inStream.ReadAsStreamAsync(), System.Text.Encoding.GetEncoding("utf-8")))
                 {
@@ -230,7 +230,7 @@ namespace ZalriRo
 
             try
             {
-                var response = await http.PostAsync(defineUrl, content);
+                var response = await http.PostAsync(makerParserUrl, content);
                 var inStream = response.Content;
                 using (StreamReader sr = new StreamReader(await inStream.ReadAsStreamAsync(), System.Text.Encoding.GetEncoding("utf-8")))
                 {
