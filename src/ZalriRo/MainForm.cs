@@ -63,9 +63,8 @@ namespace ZalriRo
         public void GoMain()
         {
             var width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            var height = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
+            var height = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size.Height;
 
-            height = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size.Height;
             setWindowSize(width, height);
             this.WindowState = FormWindowState.Maximized;
             this.myWeb.Url = new System.Uri(siteUrl);
@@ -84,10 +83,7 @@ namespace ZalriRo
         public void setWindowSize(int w, int h)
         {
             var screenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            var screenHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
-
-            var workingSize = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size;
-            screenHeight = workingSize.Height;
+            var screenHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size.Height;
 
             int deltaWidth = this.Width - ClientSize.Width;
             int deltaHeight = this.Height - ClientSize.Height;
@@ -166,8 +162,7 @@ namespace ZalriRo
 
             try
             {
-                var resultData = resultHtml;
-                var resultJSON = JObject.Parse(resultData);
+                var resultJSON = JObject.Parse(resultHtml);
                 var viNumberTest = (String)resultJSON["viNumber"];
                 JObject maker_header = (JObject)resultJSON["maker_header"];
 
@@ -248,8 +243,7 @@ namespace ZalriRo
         {
             try
             {
-                var resultData = resultHtml;
-                var resultJSON = JObject.Parse(resultData);
+                var resultJSON = JObject.Parse(resultHtml);
                 var result = (String)resultJSON["result"];
                 if( result == "OK")
                 {

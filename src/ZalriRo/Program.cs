@@ -12,7 +12,7 @@ namespace ZalriRo
         [STAThread]
         static void Main()
         {
-            Boolean ok = CommonClass.SetBrowserEmulationVersion();
+            CommonClass.SetBrowserEmulationVersion();
 
             String appTitle = "ZalriRoApp";
             Mutex appMutex = new Mutex(true, appTitle);
